@@ -199,8 +199,8 @@ public class Manager : MonoBehaviour
 
     void Start()
     {
-        playerAnimator = GameObject.Find("Sparrow").GetComponent<Animator>();;
-        enemyAnimator = GameObject.Find("Fox").GetComponent<Animator>();;
+        playerAnimator = GameObject.Find("Sparrow").GetComponent<Animator>();
+        enemyAnimator = GameObject.Find("Fox").GetComponent<Animator>();
 
         countdownBG.gameObject.SetActive(true);
         resetScene();
