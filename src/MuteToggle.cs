@@ -13,8 +13,7 @@ public class MuteToggle : MonoBehaviour
     {
         if (PlayerPrefs.HasKey(parameter + "MuteState"))
         {
-            float muteStateValue = PlayerPrefs.GetInt(parameter + "MuteState");
-            if (muteStateValue == 1)
+            if (PlayerPrefs.GetInt(parameter + "MuteState") == 1)
             {
                 savedMuteState = true;
             }

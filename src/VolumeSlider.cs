@@ -39,8 +39,7 @@ public class VolumeSlider : MonoBehaviour
         else
         {
             // value 값이 0~1 일 때 최소값인 -80과 최대값인 0으로 변환
-            float dbValue = 20.0f * Mathf.Log10(value);
-            return dbValue;
+            return 20.0f * Mathf.Log10(value);
         }
     }
 
@@ -52,8 +51,7 @@ public class VolumeSlider : MonoBehaviour
         }
         else
         {
-            float value = Mathf.Pow(10f, db / 20f);
-            return value;
+            return Mathf.Pow(10f, db / 20f);
         }
     }
 }
